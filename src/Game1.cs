@@ -127,13 +127,12 @@ namespace LD28
 
                 if (muted)
                 {
-                    // The volume is written on every tick. SoundEffectInstance volume is 0 to 1,
-                    // so 100 is above the range.
+                    // The volume is written on every tick. SoundEffectInstance volume is 0 to 1.
                     game_music_instance.Volume = 0;
                 }
                 else
                 {
-                    game_music_instance.Volume = 100;
+                    game_music_instance.Volume = 1;
                 }
 
                 player.Update();
@@ -422,6 +421,12 @@ namespace LD28
                             sp.x = cols * 32;
                             sp.y = rows * 32;
                             ents.Add(sp);
+                            break;
+
+                        case 'B':
+                            Boss_Head b = new Boss_Head();
+                            b.position = new Vector2(cols * 32, rows * 32);
+                            ents.Add(b);
                             break;
                     }
 
