@@ -82,8 +82,9 @@ namespace LD28
                         if (Player.wt != 2)
                         {
                             // Removing from the list during the index loop moves the next entry
-                            // into slot i, and that entry is not checked this tick.
+                            // into slot i; stepping i back checks that entry this tick too.
                             Game1.ents.Remove(Game1.ents[i]);
+                            i--;
                         }
                     }
                 }

@@ -62,6 +62,8 @@ namespace LD28
                             health -= 25;
                             Game1.ents.Remove(Game1.ents[i]);
                         }
+                        // The bullet is removed either way; the entry moved into slot i is checked next.
+                        i--;
                     }
                 }
             }
