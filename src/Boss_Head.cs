@@ -34,11 +34,11 @@ namespace LD28
             {
                 // Angle from the pivot to the head's centre; it does not depend on i, so every
                 // segment lies on one ray.
-                float dist = (float)Math.Atan2((position.Y + 32) - (origin.Y), (position.X + 32) - (origin.X));
+                float angle = (float)Math.Atan2((position.Y + 32) - (origin.Y), (position.X + 32) - (origin.X));
 
                 // Segments sit 16 pixels apart along that ray, so segment 15 ends 240 pixels from
                 // the pivot.
-                segments[i].position = this.origin + new Vector2((float)Math.Cos(dist) * i * 16f, (float)Math.Sin(dist) * i * 16f);
+                segments[i].position = this.origin + new Vector2((float)Math.Cos(angle) * i * 16f, (float)Math.Sin(angle) * i * 16f);
 
                 // No segment is placed lower than the head's top edge.
                 if (segments[i].position.Y > this.position.Y)
