@@ -402,18 +402,15 @@ namespace LD28
                     switch (s)
                     {
                         case 'O':
-                            Tile t = new Tile(cols * 32, rows * 32, 0, true);
-                            tiles.Add(t);
+                            tiles.Add(new Tile(cols * 32, rows * 32, 0, true));
                             break;
 
                         case 'o':
-                            Tile t2 = new Tile(cols * 32, rows * 32, 1, true);
-                            tiles.Add(t2);
+                            tiles.Add(new Tile(cols * 32, rows * 32, 1, true));
                             break;
 
                         case 'L':
-                            Lock L = new Lock(cols * 32, rows * 32, 2, true);
-                            tiles.Add(L);
+                            tiles.Add(new Lock(cols * 32, rows * 32, 2, true));
                             break;
 
                         case 'A':
