@@ -18,7 +18,7 @@ namespace LD28
         public Texture2D yogosaw;
 
         /// <summary>
-        /// HISCORE starts at 10 and nothing shown raises it.
+        /// HISCORE starts at 10; Player.Update raises it to SCORE when health runs out.
         /// </summary>
         public static int SCORE = 0, HISCORE = 10;
 

@@ -53,8 +53,8 @@ namespace LD28
                     if (new Rectangle((int)b.position.X, (int)b.position.Y, 4, 4).Intersects(new Rectangle(x, y, 32, 32)))
                     {
                         health -= 5 + Player.weaponDamage;
-                        // Weapon 2 shots deal 25 on top of the base 5 plus weaponDamage. With
-                        // weaponDamage 0 that is 30, so 4 hits destroy a 100-health spawner.
+                        // Weapon 2 shots deal 25 on top of the base 5 plus weaponDamage, which is 1
+                        // for that weapon, so 4 hits destroy a 100-health spawner.
                         if (Player.wt != 2)
                             Game1.ents.Remove(Game1.ents[i]);
                         else
